@@ -54,7 +54,7 @@ namespace Splash
         // Before the form is shown there is no stop clock yet. So only the wait and the request
         // are stored here, and OnShown starts the timer.
         if (_timer != null)
-          _timer.Interval = (int)(dMinSeconds * 1000);
+          _timer.Interval = Math.Max((int)(dMinSeconds * 1000), 1);
         _closeDemanded = true;
       }
     }
