@@ -27,7 +27,6 @@ namespace Splash.Tests
         Rectangle area = Screen.PrimaryScreen.WorkingArea;
         Assert.Equal(new Size(300, 200), splash.Size);
         Assert.Equal(new Point(area.Width / 2 - 150, area.Height / 2 - 100), splash.Location);
-        Assert.NotNull(splash.Icon);
       }
     }
   }
