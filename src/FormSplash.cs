@@ -75,9 +75,13 @@ namespace Splash
 
       tOpacityFade.Tick += new EventHandler(delegate(object param0, EventArgs param1)
       {
-        // OnClosed clears _stopClock, so ticks that arrive after closing do nothing.
+        // OnClosed clears _stopClock, so the first tick after closing stops and releases the timer.
         if (this.Disposing || _stopClock == null)
+        {
+          tOpacityFade.Stop();
+          tOpacityFade.Dispose();
           return;
+        }
         try
         {
           // Ten steps of 0.1 at a 10 ms interval fade the form out in about 100 ms.
@@ -141,6 +145,7 @@ namespace Splash
 
         // Draw version text into bottom rigth corner
         float fFontSize = (float)Screen.PrimaryScreen.Bounds.Height / (float)bmpSplash.VerticalResolution;
+        bmpSplash.Dispose();
         // The text sits two of these steps above the bottom. For a height of 400, that is 400 / 14
         // * 0.9 ≈ 25.7 per step, so 51.4 pixels up.
         float fYCorrection = (float)this.ClientRectangle.Height / 14f * 0.9f;
@@ -168,6 +173,7 @@ namespace Splash
           string sUpLogInfo = tReg.GetValue("update") as string;
           if (sUpLogInfo == "UPDATE")
             sVersionText = sVersionText + " " + sUpLogInfo;
+          tReg.Close();
         }
         else if (UpControlLib.UpStuff.IsRunningAsPortable())
           sVersionText += ".";
@@ -179,6 +185,7 @@ namespace Splash
           Brushes.LightGray,
           new System.Drawing.PointF(this.ClientRectangle.Left + fXCorrection, this.ClientRectangle.Bottom - fYCorrection * 2)
           );
+        tFont.Dispose();
 
         base.OnPaint(e);
       }
