@@ -73,7 +73,7 @@ namespace Splash
       Timer tOpacityFade = new Timer();
       tOpacityFade.Interval = 10;
 
-      tOpacityFade.Tick += new EventHandler(delegate(object param0, EventArgs param1)
+      tOpacityFade.Tick += new EventHandler(delegate(object fadeSender, EventArgs fadeArgs)
       {
         // OnClosed clears _stopClock, so the first tick after closing stops and releases the timer.
         if (this.Disposing || _stopClock == null)
@@ -119,15 +119,15 @@ namespace Splash
     {
       if (_splash != null)
       {
-        int dScreenWidth = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width;
-        int dScreenHeight = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height;
+        int iScreenWidth = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width;
+        int iScreenHeight = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height;
 
         // Center picture on display
         Bitmap bmpSplash = new Bitmap(_splash);
         // The form takes the picture's size and is centred on each paint. For example, a 1920x1040
         // working area and a 600x400 picture give the location (660, 320).
         this.Size = new Size(bmpSplash.Width, bmpSplash.Height);
-        this.Location = new Point(dScreenWidth / 2 - bmpSplash.Width / 2, dScreenHeight / 2 - bmpSplash.Height / 2);
+        this.Location = new Point(iScreenWidth / 2 - bmpSplash.Width / 2, iScreenHeight / 2 - bmpSplash.Height / 2);
 
         PointF[] aptDestination = new PointF[3];
         aptDestination[0] = new PointF(this.ClientRectangle.Left, this.ClientRectangle.Top);
@@ -170,9 +170,9 @@ namespace Splash
         // The portable mark is added only when the registry key is missing.
         if (tReg != null)
         {
-          string sUpLogInfo = tReg.GetValue("update") as string;
-          if (sUpLogInfo == "UPDATE")
-            sVersionText = sVersionText + " " + sUpLogInfo;
+          string sUpdate = tReg.GetValue("update") as string;
+          if (sUpdate == "UPDATE")
+            sVersionText = sVersionText + " " + sUpdate;
           tReg.Close();
         }
         else if (UpControlLib.UpStuff.IsRunningAsPortable())
