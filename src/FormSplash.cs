@@ -144,12 +144,12 @@ namespace Splash
         }
 
         // Draw version text into bottom rigth corner
-        float fFontSize = (float)Screen.PrimaryScreen.Bounds.Height / (float)bmpSplash.VerticalResolution;
+        float fFontSize = Screen.PrimaryScreen.Bounds.Height / bmpSplash.VerticalResolution;
         bmpSplash.Dispose();
         // The text sits two of these steps above the bottom. For a height of 400, that is 400 / 14
         // * 0.9 ≈ 25.7 per step, so 51.4 pixels up.
-        float fYCorrection = (float)this.ClientRectangle.Height / 14f * 0.9f;
-        float fXCorrection = (float)this.ClientRectangle.Width / 10f * 0.9f;
+        float fYCorrection = this.ClientRectangle.Height / 14f * 0.9f;
+        float fXCorrection = this.ClientRectangle.Width / 10f * 0.9f;
         // A 1080 pixel high screen and a 96 dpi picture give 11.25 * 0.7 ≈ 7.9 points.
         Font tFont = new System.Drawing.Font("Arial", fFontSize * 0.7f, FontStyle.Bold);
         string sVersionText = string.Format(
